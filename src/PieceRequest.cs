@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PieceRequest : MonoBehaviour
+{
+    public List<Sprite> Pieces;
+    [HideInInspector]
+    public int PieceRequested;
+    private Image sprite;
+    private Transform camera;
+
+    private void Awake()
+    {
+        camera = Camera.main.transform;
+        sprite = GetComponent<Image>();
+    }
+
+    private void Update()
+    {
+        // Turns the parent toward the main camera every frame so the icon stays readable.
+        transform.parent.transform.LookAt(camera);
+    }
+
+    /// <summary>
+    /// index must be within Pieces. It is compared with the piece's PieceIdentifier cast to int.
+    /// </summary>
+    public void ShowPiece(int index)
+    {
+        PieceRequested = index;
+        sprite.sprite = Pieces[PieceRequested];
+    }
+}
