@@ -1,6 +1,15 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Values must match the order of CollectablePiece.visualPiece.
+/// </summary>
+public enum PieceIdentifier
+{
+    HEAD = 0,
+    TORSO = 1,
+    LEGS = 2,
+}
 public class CollectablePiece : MonoBehaviour
 {
     [SerializeField] private PiecesManager piecesManager;

@@ -1,6 +1,11 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
+public enum SpawnerStatus
+{
+    OFF = 0,
+    ON = 1,
+}
 public class PiecesSpawner : MonoBehaviour
 {
     [SerializeField] private PiecesManager piecesManager;
