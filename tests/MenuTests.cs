@@ -25,7 +25,7 @@ public class MenuTests
         Assert.Equal(1.02f, slider.value - loaded, 2);
         Do("wait 4");
         Assert.Null(Find("IntroCanvas"));
-        Assert.Contains("Player1Pickup", Printed("show"));
+        Assert.Contains("Player1Pickup", Printed(() => Do("show")));
     }
 
     [Fact]

@@ -19,12 +19,49 @@ static class Play
         Host.Boot();
     }
 
-    // Through the menu into the game scene, before the countdown's first tick.
-    public static void Game()
+    // Through the menu into the game scene, before the countdown's first tick; quiet switches
+    // the cannons off before their first shot.
+    public static void Game(bool quiet = false)
     {
         Menu();
         Do("key Space", "key Space", "wait 5.3");
         Assert.NotNull(Find("GameController"));
+        if (quiet)
+            Do("send SpawnerLeft SetSpawnerStatus OFF", "send SpawnerRight SetSpawnerStatus OFF");
+    }
+
+    // Launches a piece and lays it under the player's pickup point, where the next frames find it.
+    public static CollectablePiece Lay(int player, int kind = -1)
+    {
+        Do("send SpawnerLeft SpawnPiece");
+        var piece = Object.FindObjectsOfType<CollectablePiece>().Last();
+        var hand = Find("Player" + (player + 1) + "Pickup").transform.position;
+        piece.transform.position = new Vector3(hand.x, 0, hand.z);
+        if (kind >= 0)
+            piece.PieceIdentifier = (PieceIdentifier)kind;
+        Do("wait 0.04");
+        return piece;
+    }
+
+    public static CollectablePiece Carry(int player, int kind = -1)
+    {
+        var piece = Lay(player, kind);
+        Do("pad " + player + " a");
+        return piece;
+    }
+
+    // Carries the asked-for kind (else the one the player's own statue asks for) into a statue,
+    // and steps back out.
+    public static void Deliver(int player, int statue = -1, int kind = -1)
+    {
+        var sculture = Get<Sculture>("Statue" + (statue < 0 ? player + 1 : statue + 1));
+        Carry(player, kind < 0 ? sculture.PieceVisualSprite.PieceRequested : kind);
+        var body = Find("Player" + (player + 1)).transform;
+        var home = body.position;
+        body.position = sculture.transform.position;
+        Do("wait 0.04");
+        body.position = home;
+        Do("wait 0.04");
     }
 
     public static void Do(params string[] lines)
@@ -33,12 +70,20 @@ static class Play
             Host.Execute(line);
     }
 
-    public static string Printed(params string[] lines)
+    // Runs frames until the condition holds.
+    public static void Until(Func<bool> done)
+    {
+        for (int frames = 0; frames < 10000 && !done(); frames++)
+            Do("wait 0.02");
+        Assert.True(done());
+    }
+
+    public static string Printed(Action act)
     {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
-        try { Do(lines); }
+        try { act(); }
         finally { Console.SetOut(console); }
         return output.ToString();
     }
