@@ -30,13 +30,15 @@ static class Play
             Do("send SpawnerLeft SetSpawnerStatus OFF", "send SpawnerRight SetSpawnerStatus OFF");
     }
 
-    // Launches a piece and lays it under the player's pickup point, where the next frames find it.
+    // Launches a piece and lays it to rest under the player's pickup point, where the next frames
+    // find it.
     public static CollectablePiece Lay(int player, int kind = -1)
     {
         Do("send SpawnerLeft SpawnPiece");
         var piece = Object.FindObjectsOfType<CollectablePiece>().Last();
         var hand = Find("Player" + (player + 1) + "Pickup").transform.position;
         piece.transform.position = new Vector3(hand.x, 0, hand.z);
+        piece.GetComponent<Rigidbody>().velocity = Vector3.zero;
         if (kind >= 0)
             piece.PieceIdentifier = (PieceIdentifier)kind;
         Do("wait 0.04");
