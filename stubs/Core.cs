@@ -34,7 +34,7 @@ namespace UnityEngine
             copy.transform.parent = parent;
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            foreach (var behaviour in copy.GetComponentsInChildren<MonoBehaviour>())
+            foreach (var behaviour in copy.transform.GetComponentsInChildren<MonoBehaviour>())
                 Engine.Awake(behaviour);
             if (original is GameObject)
                 return (T)(Object)copy;
@@ -67,7 +67,6 @@ namespace UnityEngine
         public void SetActive(bool value) => activeSelf = value;
         public bool CompareTag(string tag) => this.tag == tag;
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
 
         // For the host: the scene builder adds components; their Awake comes when the build ends.
         public T AddComponent<T>() where T : Component, new()

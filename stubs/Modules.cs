@@ -62,7 +62,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public float mass = 1;
+        internal float mass = 1;
         internal Vector3 velocity;
 
         // A force over one physics step of 0.02 s.

@@ -16,7 +16,7 @@ namespace UnityEngine.UI
     public class Slider : Behaviour
     {
         float current;
-        public float minValue { get; set; }
+        internal float minValue;
         public float maxValue { get; set; } = 1;
         public float value { get => current; set => current = Math.Clamp(value, minValue, maxValue); }
         internal override string Describe() => string.Format(CultureInfo.InvariantCulture, "slider {0:F2} of {1:F2}", value, maxValue);

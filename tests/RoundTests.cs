@@ -1,5 +1,4 @@
 using System.Linq;
-using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using Xunit;
