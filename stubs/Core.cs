@@ -130,7 +130,7 @@ namespace UnityEngine
             return default;
         }
 
-        internal virtual Component Clone() => (Component)MemberwiseClone();
+        internal Component Clone() => (Component)MemberwiseClone();
 
         // What the host's `show` prints for this component, if anything.
         internal virtual string Describe() => null;

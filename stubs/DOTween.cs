@@ -1,5 +1,5 @@
 // Stand-in for DOTween's scale tweens: the frame loop changes the transform's localScale over the
-// duration and leaves it where it began. Ease is kept but not applied.
+// duration and leaves it where it began. The ease curve is not applied.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -14,7 +14,6 @@ namespace DG.Tweening
         readonly int vibrato;
         readonly bool shake, fadeOut;
         float elapsed;
-        internal Ease ease;
 
         internal Tween(Transform target, Vector3 amount, float duration, int vibrato, bool shake, bool fadeOut)
         {
@@ -30,11 +29,7 @@ namespace DG.Tweening
             Engine.tweens.Add(this);
         }
 
-        public Tween SetEase(Ease ease)
-        {
-            this.ease = ease;
-            return this;
-        }
+        public Tween SetEase(Ease ease) => this;
 
         internal void Step(float deltaTime)
         {
