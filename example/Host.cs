@@ -1,6 +1,6 @@
 // The start: plays the host's part that Unity would play. It registers the two scenes, connects
-// four pads, loads the menu, then runs one command a line from standard input until the input ends
-// or Application.Quit is called.
+// four pads (or as many as its argument says), loads the menu, then runs one command a line from
+// standard input until the input ends or Application.Quit is called.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -10,20 +10,20 @@ using Object = UnityEngine.Object;
 
 public static class Host
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
-        Boot();
+        Boot(args.Length > 0 ? int.Parse(args[0]) : 4);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             Execute(line);
     }
 
-    public static void Boot()
+    public static void Boot(int pads = 4)
     {
         Engine.Reset();
         Engine.RegisterScene(0, Scenes.Menu);
         Engine.RegisterScene(1, Scenes.Game);
-        Engine.ConnectPads(4);
+        Engine.ConnectPads(pads);
         Engine.Load(0);
     }
 

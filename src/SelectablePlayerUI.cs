@@ -17,10 +17,9 @@ public class SelectablePlayerUI : MonoBehaviour
     void Awake()
     {
         playerSelectionMenu = GetComponentInParent<PlayerSelectionMenu>();
-        if (Gamepad.all.Count != 0)
+        if (Gamepad.all.Count > playerId)
         {
-            // playerId selects the gamepad; with fewer pads connected than this index, Gamepad.all
-            // throws.
+            // playerId selects the gamepad; a slot with no pad of its own is left without one.
             gamepad = Gamepad.all[playerId];
         }
     }

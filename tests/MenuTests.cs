@@ -66,5 +66,11 @@ public class MenuTests
         Do("key Alpha1", "wait 2.1", "key Alpha2");
         Assert.False(menu.GetIsInControll());
         Assert.Equal((0.5f, 1f, 1f), Look(Get<SelectablePlayerUI>("Player2Select")));
+
+        // With one pad, the other slots ready up by key alone.
+        Assert.DoesNotContain("Exception", Printed(() => Menu(1)));
+        Do("key Space", "key Space", "wait 0.3", "pad 0 a", "key Alpha2");
+        Assert.Equal((0.5f, 1f, 1f), Look(Get<SelectablePlayerUI>("Player1Select")));
+        Assert.Equal((0.5f, 1f, 1f), Look(Get<SelectablePlayerUI>("Player2Select")));
     }
 }

@@ -12,11 +12,11 @@ using Object = UnityEngine.Object;
 // Drives the start as a player would: the same commands, through Host.
 static class Play
 {
-    public static void Menu()
+    public static void Menu(int pads = 4)
     {
         // A fresh start in the same process: the script's static flag would outlive the last run.
         typeof(ScenesManager).GetField("isSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-        Host.Boot();
+        Host.Boot(pads);
     }
 
     // Through the menu into the game scene, before the countdown's first tick; quiet switches
