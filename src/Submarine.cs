@@ -16,12 +16,16 @@ public class Submarine : MonoBehaviour
     }
     void Update()
     {
-        // targetedWaypoint is never changed here, so the submarine heads toward the first waypoint
-        // only.
+        // Within a step of its waypoint, seen from above, the submarine heads for the next one,
+        // and after the last for the first again.
         vectorToTarget = waypoints[targetedWaypoint].position - transform.position;
+        vectorToTarget.y = 0;
+        distanceToTarget = vectorToTarget.magnitude;
+        if (distanceToTarget <= speed * Time.deltaTime)
+            targetedWaypoint = (targetedWaypoint + 1) % waypoints.Count;
         direction = Vector3.Normalize(vectorToTarget);
-        // Only x and z move; newPos.y stays at its default 0, so the submarine is pinned to height
-        // 0.
+        // Only x and z move; the submarine keeps its height.
+        newPos.y = transform.position.y;
         newPos.x = transform.position.x + direction.x * speed * Time.deltaTime;
         newPos.z = transform.position.z + direction.z * speed * Time.deltaTime;
         transform.position = newPos;

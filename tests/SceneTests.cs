@@ -19,13 +19,13 @@ public class SceneTests
     }
 
     [Fact]
-    public void SubmarineHeadsForItsFirstWaypointAtHeightZero()
+    public void SubmarineFollowsItsWaypointsInTurnAtItsOwnHeight()
     {
         Game();
         var submarine = Find("Submarine").transform;
-        submarine.position = new Vector3(15, 3, 10);
-        Do("wait 1");
-        Assert.Equal((15, 0, 11), (submarine.position.x, submarine.position.y, System.MathF.Round(submarine.position.z, 1)));
+        submarine.position = new Vector3(14, 3, 14);
+        Do("wait 2");
+        Assert.Equal((14, 3, 14), (System.MathF.Round(submarine.position.x, 1), submarine.position.y, submarine.position.z));
     }
 
     [Fact]
