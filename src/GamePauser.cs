@@ -5,6 +5,7 @@ public class GamePauser : MonoBehaviour
 {
     [SerializeField]
     private GameObject pausePanel;
+    private float timeScaleBeforePause = 1;
 
     // Start is called before the first frame update
     void Start()
@@ -31,6 +32,7 @@ public class GamePauser : MonoBehaviour
         if (!pausePanel.activeInHierarchy)
         {
             pausePanel.SetActive(true);
+            timeScaleBeforePause = Time.timeScale;
             // Time slows almost to a stop rather than freezing, so the timer still creeps down
             // while paused.
             Time.timeScale = 0.015f;
@@ -38,6 +40,6 @@ public class GamePauser : MonoBehaviour
         }
 
         pausePanel.SetActive(false);
-        Time.timeScale = 1;
+        Time.timeScale = timeScaleBeforePause;
     }
 }
