@@ -18,7 +18,7 @@ public static class Host
             Execute(line);
     }
 
-    public static void Boot(int pads = 4)
+    public static void Boot(int pads)
     {
         Engine.Reset();
         Engine.RegisterScene(0, Scenes.Menu);
