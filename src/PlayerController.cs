@@ -1,7 +1,5 @@
-using DG.Tweening.Plugins.Core.PathCore;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.SocialPlatforms;
 
 public class PlayerController : MonoBehaviour
 {

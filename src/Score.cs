@@ -1,7 +1,6 @@
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// One player's running total. GameController ranks these and matches PlayerIndex against

@@ -57,9 +57,3 @@ namespace DG.Tweening
             => new Tween(target, Vector3.one * strength, duration, vibrato, true, fadeOut);
     }
 }
-
-// Named only by a script's `using`.
-namespace DG.Tweening.Plugins.Core.PathCore
-{
-    internal static class Unused { }
-}

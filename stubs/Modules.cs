@@ -137,9 +137,3 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) => Engine.sceneToLoad = sceneBuildIndex;
     }
 }
-
-// Named only by a script's `using`.
-namespace UnityEngine.SocialPlatforms
-{
-    internal static class Unused { }
-}
