@@ -25,7 +25,7 @@ public class PickupSystem : MonoBehaviour
             return;
 
         // Grabbing a piece another player holds makes that player drop it first.
-        if (!(Piece.Owner == null))
+        if (Piece.Owner != null)
         {
             Piece.Owner.PickupSystem.Release();
         }
