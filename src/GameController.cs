@@ -86,15 +86,13 @@ public class GameController : MonoBehaviour
             if (item.playerIndex != winnerIndex)
             {
                 item.GetComponentInChildren<Animator>().SetTrigger("Lose");
-                Vector3 posLook = new Vector3();
-                posLook = winner.transform.position;
                 // Losers turn to face the winner.
-                item.transform.LookAt(posLook);
+                item.transform.LookAt(winner.transform.position);
                 continue;
             }
             item.GetComponentInChildren<Animator>().SetTrigger("Victory");
         }
-        winnerName.text = winner.name.ToString() + " wins";
+        winnerName.text = winner.name + " wins";
         winnerName.gameObject.SetActive(true);
         Invoke("ToMenu", 10);
         // Invoke counts in scaled time. With the scale back at 1, the menu loads after 10 seconds.
@@ -112,16 +110,14 @@ public class GameController : MonoBehaviour
         gamefinished = false;
         tiebreak.transform.DOPunchScale(Vector3.one, 2, 0, 5f).SetEase(Ease.InCirc);
 
-        var lista = FindObjectsOfType<PlayerController>().ToList();
-        List<PlayerController> lista2 = new List<PlayerController>();
-        // Both names refer to the same list. After the tied players are removed, only the non-tied
-        // players remain, and they are destroyed.
-        lista2 = lista;
+        var players = FindObjectsOfType<PlayerController>().ToList();
+        // After the tied players are removed, only the non-tied players remain, and they are
+        // destroyed.
         foreach (var item in roundWinners)
         {
-            lista2.Remove(lista2.FirstOrDefault(x => x.playerIndex == item));
+            players.Remove(players.FirstOrDefault(x => x.playerIndex == item));
         }
-        lista2.ForEach(x => Destroy(x.gameObject));
+        players.ForEach(x => Destroy(x.gameObject));
 
         // At timeScale 1.5, these 50 seconds last about 33 real seconds.
         timer = 50;
