@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour
         anim.SetBool("IsWalking", true);
         // Atan2(x, y) measures the angle from +Z toward +X. Stick up faces +Z, and stick right
         // (1,0) gives 90°.
-        transform.eulerAngles = new Vector3(0, ((Mathf.Atan2(move.x, move.y)) * 180 / (Mathf.PI)), 0);
+        transform.eulerAngles = new Vector3(0, Mathf.Atan2(move.x, move.y) * Mathf.Rad2Deg, 0);
     }
 
     void Action()

@@ -18,6 +18,7 @@ namespace UnityEngine
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
+        public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -71,24 +72,24 @@ namespace UnityEngine
 
         // Unity's order: about z, then x, then y.
         internal static Quaternion Euler(Vector3 e)
-            => AngleAxis(e.y, new Vector3(0, 1, 0)) * AngleAxis(e.x, new Vector3(1, 0, 0)) * AngleAxis(e.z, new Vector3(0, 0, 1));
+            => AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, new Vector3(1, 0, 0)) * AngleAxis(e.z, new Vector3(0, 0, 1));
 
         internal static Quaternion LookRotation(Vector3 forward)
-            => Euler(new Vector3(-MathF.Atan2(forward.y, MathF.Sqrt(forward.x * forward.x + forward.z * forward.z)) * 180 / MathF.PI,
-                                 MathF.Atan2(forward.x, forward.z) * 180 / MathF.PI, 0));
+            => Euler(new Vector3(-MathF.Atan2(forward.y, MathF.Sqrt(forward.x * forward.x + forward.z * forward.z)) * Mathf.Rad2Deg,
+                                 MathF.Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 0));
 
         // Pitch and yaw in 0..360, read off the forward axis; nothing here rolls.
         internal Vector3 EulerAngles()
         {
             var f = this * new Vector3(0, 0, 1);
-            float pitch = -MathF.Asin(Math.Clamp(f.y, -1, 1)) * 180 / MathF.PI, yaw = MathF.Atan2(f.x, f.z) * 180 / MathF.PI;
+            float pitch = -MathF.Asin(Math.Clamp(f.y, -1, 1)) * Mathf.Rad2Deg, yaw = MathF.Atan2(f.x, f.z) * Mathf.Rad2Deg;
             return new Vector3((pitch + 360) % 360, (yaw + 360) % 360, 0);
         }
     }
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
+        public const float Rad2Deg = 180 / MathF.PI;
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 

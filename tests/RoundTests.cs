@@ -141,7 +141,7 @@ public class RoundTests
             var loser = Find("Player" + i).transform;
             Assert.Equal("Lose", Get<Animator>("Player" + i + "Model").trigger);
             var toWinner = winner - loser.position;
-            Assert.Equal(System.MathF.Atan2(toWinner.x, toWinner.z) * 180 / System.MathF.PI, Yaw("Player" + i) - (Yaw("Player" + i) > 180 ? 360 : 0), 1);
+            Assert.Equal(System.MathF.Atan2(toWinner.x, toWinner.z) * Mathf.Rad2Deg, Yaw("Player" + i) - (Yaw("Player" + i) > 180 ? 360 : 0), 1);
         }
         Do("wait 8.9");
         Assert.Null(Find("IntroCanvas"));
