@@ -41,7 +41,7 @@ public class SpawnersPivot : MonoBehaviour
     void Update()
     {
         // Spins around world up at rotationSpeed degrees per second.
-        transform.Rotate(new Vector3(0, 1, 0), rotationSpeed * rotationDirection * Time.deltaTime);
+        transform.Rotate(Vector3.up, rotationSpeed * rotationDirection * Time.deltaTime);
     }
 
 }
