@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -16,7 +17,7 @@ public enum CurrentActiveMenu
 public class MainMenuManager : MonoBehaviour
 {
     public CurrentActiveMenu currentMenu;
-    [SerializeField] private System.Collections.Generic.List<CanvasGroup> orderedCanvasGroups;
+    [SerializeField] private List<CanvasGroup> orderedCanvasGroups;
     [SerializeField] private CanvasGroup currentActiveCanvas;
     private CanvasGroup previousActiveCanvas;
     [SerializeField] private int gameSceneIndex;
@@ -145,7 +146,7 @@ public class MainMenuManager : MonoBehaviour
     private void LoadSceneByIndex(int _index)
     {
         Debug.LogWarning("Loading loading scene " + _index);
-        UnityEngine.SceneManagement.SceneManager.LoadScene(_index);
+        SceneManager.LoadScene(_index);
     }
 
     public void QuitGame()
