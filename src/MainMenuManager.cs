@@ -65,11 +65,11 @@ public class MainMenuManager : MonoBehaviour
     public void SetMenuByDeltaAddition(int _delta)
     {
         int previousMenuIndex = (int)currentMenu;
-        int menuToByIndex = ((int)currentMenu + _delta);
+        int targetMenuIndex = (int)currentMenu + _delta;
         // Index 0 is rejected, so delta moves can never return to the intro.
-        if (menuToByIndex > 0 && menuToByIndex < orderedCanvasGroups.Count)
+        if (targetMenuIndex > 0 && targetMenuIndex < orderedCanvasGroups.Count)
         {
-            currentMenu = (CurrentActiveMenu)menuToByIndex;
+            currentMenu = (CurrentActiveMenu)targetMenuIndex;
             currentActiveCanvas = orderedCanvasGroups[(int)currentMenu];
             previousActiveCanvas = orderedCanvasGroups[previousMenuIndex];
             // Fade-out and fade-in run at the same time as separate coroutines.
@@ -81,7 +81,7 @@ public class MainMenuManager : MonoBehaviour
                 currentActiveCanvas.gameObject.GetComponent<PlayerSelectionMenu>().SetIsInControll(true);
             }
         } 
-        else if(menuToByIndex == orderedCanvasGroups.Count)
+        else if(targetMenuIndex == orderedCanvasGroups.Count)
         {
             // The guard stops a second load coroutine from being started.
             if (!isLoading)
@@ -91,7 +91,7 @@ public class MainMenuManager : MonoBehaviour
         }
         else
         {
-            Debug.LogError("Value " + menuToByIndex + " outside of the values in use");
+            Debug.LogError("Value " + targetMenuIndex + " outside of the values in use");
         }
     }
 
