@@ -7,13 +7,13 @@ public class PieceRequest : MonoBehaviour
     public List<Sprite> Pieces;
     [HideInInspector]
     public int PieceRequested;
-    private Image sprite;
+    private Image image;
     private Transform camera;
 
     private void Awake()
     {
         camera = Camera.main.transform;
-        sprite = GetComponent<Image>();
+        image = GetComponent<Image>();
     }
 
     private void Update()
@@ -28,6 +28,6 @@ public class PieceRequest : MonoBehaviour
     public void ShowPiece(int index)
     {
         PieceRequested = index;
-        sprite.sprite = Pieces[PieceRequested];
+        image.sprite = Pieces[PieceRequested];
     }
 }
