@@ -19,7 +19,7 @@ public class PieceRequest : MonoBehaviour
     private void Update()
     {
         // Turns the parent toward the main camera every frame so the icon stays readable.
-        transform.parent.transform.LookAt(camera);
+        transform.parent.LookAt(camera);
     }
 
     /// <summary>
